@@ -1,0 +1,14 @@
+using UnityEngine;
+using Valratra.ThirdParties.GameServices;
+
+public class TestGameServices : GameServicesDelegate
+{
+    public void OnGameServicesAuthenticated(bool success){
+        
+    }
+
+    public void OnScoreLoaded(string score)
+    {
+        
+    }
+}
