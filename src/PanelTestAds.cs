@@ -14,6 +14,7 @@ public class PanelTestAds : MonoBehaviour
     public void ShowBanner()
     {
         Ads.FetchBannerAd(string.Empty);
+        Ads.ShowBannerWithZone(string.Empty);
     }
 
     public void HideBanner()

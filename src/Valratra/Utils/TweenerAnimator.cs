@@ -25,8 +25,9 @@ namespace Valratra.Utils
 			_tweenLists.Add ((int) TweenerTags.ACTIONABLE_OUT, new List<Tweener> ());
 			_tweenLists.Add ((int) TweenerTags.ACTIONABLE_PRESSED, new List<Tweener> ());
 			_tweenLists.Add ((int) TweenerTags.ACTIONABLE_RELEASE, new List<Tweener> ());
+			_tweenLists.Add ((int) TweenerTags.CUSTOM_1, new List<Tweener> ());
 
-			// Only tweeners with one of the six tags above are collected; others, such as ALWAYS,
+			// Only tweeners with one of the seven tags above are collected; others, such as ALWAYS,
 			// are ignored here.
 			var tweenerList = GetComponentsInChildren <Tweener> ();
 
@@ -45,7 +46,7 @@ namespace Valratra.Utils
 		}
 
 		/// <summary>
-		/// tagToPlay must be one of the six registered tags, since GetTweenerList returns null for
+		/// tagToPlay must be one of the seven registered tags, since GetTweenerList returns null for
 		/// any other.
 		/// </summary>
 		public void Play (TweenerTags tagToPlay, Action OnFinishedAction = null)

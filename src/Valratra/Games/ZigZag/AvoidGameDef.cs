@@ -1,4 +1,4 @@
-using Valratra.Games.ZigZag.Game;
+using static Valratra.Games.ZigZag.Game;
 using System.Collections.Generic;
 using UnityEngine;
 

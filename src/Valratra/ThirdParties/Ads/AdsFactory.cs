@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Valratra.ThirdParties.Ads {
 	public class AdsFactory {
 		/// <summary>
-		/// Returns null on every platform other than iOS and Android, including the editor.
+		/// Returns the editor object in the editor, and null on every platform other than iOS and
+		/// Android.
 		/// </summary>
 		public static AdsObject InitAdsObject() {
 			if (Application.platform == RuntimePlatform.IPhonePlayer) {
@@ -11,6 +12,9 @@ namespace Valratra.ThirdParties.Ads {
 			}
 			else if (Application.platform == RuntimePlatform.Android) {
 				return new AdsObjectAndroid();
+			}
+			else if (Application.isEditor) {
+				return new AdsObjectEditor();
 			}
 			else {
 				return null;

@@ -18,6 +18,10 @@ namespace Valratra.ThirdParties.GameServices
             {
                 return new GameServicesObjectAndroid();
             }
+            else if (Application.isEditor)
+            {
+                return new GameServicesObjectEditor();
+            }
 
             return null;
         }

@@ -1,0 +1,7 @@
+namespace Valratra.Utils
+{
+	public enum Easing
+	{
+		Linear
+	}
+}

@@ -1,0 +1,14 @@
+namespace Valratra.Utils
+{
+	public enum TweenerTags
+	{
+		ALWAYS,
+		PANEL_OPEN,
+		PANEL_CLOSE,
+		ACTIONABLE_IN,
+		ACTIONABLE_OUT,
+		ACTIONABLE_PRESSED,
+		ACTIONABLE_RELEASE,
+		CUSTOM_1
+	}
+}

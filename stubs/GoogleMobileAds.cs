@@ -1,0 +1,129 @@
+// Stand-in for the mobile ads SDK (GoogleMobileAds.Api), an ads service: every load succeeds on the
+// next frame; a loaded banner shows until hidden; showing a loaded interstitial raises opening then
+// closed, a rewarded video opening, rewarded, closed; showing what is not loaded does nothing.
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static void Initialize(string appId) => Console.WriteLine($"Ads: initialised {appId}");
+    }
+
+    public class AdRequest
+    {
+        public class Builder
+        {
+            public AdRequest Build() => new AdRequest();
+        }
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize SmartBanner = new AdSize();
+    }
+
+    public enum AdPosition { Top, Bottom }
+
+    public class AdFailedToLoadEventArgs : EventArgs
+    {
+        public string Message { get; set; }
+    }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    /// <summary>What every ad type shares: its unit id, load state and the events it prints.</summary>
+    public abstract class Ad
+    {
+        public event EventHandler<EventArgs> OnAdLoaded;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<EventArgs> OnAdOpening;
+        public event EventHandler<EventArgs> OnAdClosed;
+        public event EventHandler<EventArgs> OnAdLeavingApplication;
+
+        protected string AdUnitId;
+        protected bool Loaded;
+        private bool _destroyed;
+
+        protected void Load(string adUnitId)
+        {
+            AdUnitId = adUnitId;
+            Engine.Later(() =>
+            {
+                if (_destroyed) return;
+                Loaded = true;
+                Raise("loaded", OnAdLoaded);
+            });
+        }
+
+        protected void Raise(string what, EventHandler<EventArgs> handler)
+        {
+            Console.WriteLine($"Ads: {GetType().Name} {AdUnitId} {what}");
+            handler?.Invoke(this, EventArgs.Empty);
+        }
+
+        protected void Open() => Raise("opening", OnAdOpening);
+        protected void Close() => Raise("closed", OnAdClosed);
+        public bool IsLoaded() => Loaded;
+        public void Destroy() { _destroyed = true; Loaded = false; }
+    }
+
+    public class BannerView : Ad
+    {
+        private bool _hidden;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { AdUnitId = adUnitId; }
+
+        public void LoadAd(AdRequest request)
+        {
+            _hidden = false;
+            Load(AdUnitId);
+        }
+
+        public bool IsShowing => Loaded && !_hidden;
+
+        public void Hide()
+        {
+            _hidden = true;
+            Console.WriteLine($"Ads: BannerView {AdUnitId} hidden");
+        }
+    }
+
+    public class InterstitialAd : Ad
+    {
+        public InterstitialAd(string adUnitId) { AdUnitId = adUnitId; }
+
+        public void LoadAd(AdRequest request) => Load(AdUnitId);
+
+        public void Show()
+        {
+            if (!Loaded) return;
+            Loaded = false;
+            Open();
+            Close();
+        }
+    }
+
+    public class RewardBasedVideoAd : Ad
+    {
+        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+
+        public event EventHandler<Reward> OnAdRewarded;
+
+        public void LoadAd(AdRequest request, string adUnitId) => Load(adUnitId);
+
+        public void Show()
+        {
+            if (!Loaded) return;
+            Loaded = false;
+            Open();
+            Console.WriteLine($"Ads: RewardBasedVideoAd {AdUnitId} rewarded");
+            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            Close();
+        }
+    }
+}

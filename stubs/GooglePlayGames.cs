@@ -1,0 +1,51 @@
+// Stand-in for the Play Games SDK (GooglePlayGames, GooglePlayGames.BasicApi): a local platform
+// whose sign-in succeeds; scores per leaderboard in memory; UI calls print what would show.
+using GooglePlayGames.BasicApi;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace GooglePlayGames.BasicApi
+{
+    public enum LeaderboardStart { TopScores = 1, PlayerCentered = 2 }
+    public enum LeaderboardCollection { Public = 1, Social = 2 }
+    public enum LeaderboardTimeSpan { Daily = 1, Weekly = 2, AllTime = 3 }
+
+    public class LeaderboardScoreData
+    {
+        public string Id { get; internal set; }
+        public IScore PlayerScore { get; internal set; }
+    }
+}
+
+namespace GooglePlayGames
+{
+    public class PlayGamesPlatform : Local
+    {
+        public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
+
+        public static PlayGamesPlatform Activate()
+        {
+            Social.Active = Instance;
+            return Instance;
+        }
+
+        public bool IsAuthenticated() => localUser.authenticated;
+
+        public void SignOut()
+        {
+            ((LocalUser)localUser).authenticated = false;
+            Console.WriteLine("Play Games: signed out");
+        }
+
+        public void ShowLeaderboardUI(string leaderboardId) =>
+            Show($"Leaderboard {leaderboardId}: {(Scores.TryGetValue(leaderboardId, out long v) ? v : 0)}");
+
+        /// <summary>Answers the player's best on the leaderboard, 0 when none.</summary>
+        public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
+            LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
+        {
+            Scores.TryGetValue(leaderboardId, out long best);
+            callback(new LeaderboardScoreData { Id = leaderboardId, PlayerScore = new Score { userID = localUser.id, value = best } });
+        }
+    }
+}
