@@ -17,6 +17,9 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; private set; }
 
+        /// <summary>The loaded scenes' root objects, in the order they were made.</summary>
+        public static GameObject[] Roots => Objects.Where(o => o.transform.parent == null).ToArray();
+
         /// <summary>Sets what a built player would hold: platform, data folder, remote settings and seed.</summary>
         public static void Configure(RuntimePlatform platform, string dataPath, string remoteSettingsFile, int? seed)
         {
