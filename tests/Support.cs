@@ -1,0 +1,93 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using UnityEngine;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    /// <summary>
+    /// Runs a test in a load context of its own, so the engine's, the services' and the game's
+    /// static state starts fresh, as in a new process. Console output is captured; an exception the
+    /// engine logged fails the test.
+    /// </summary>
+    public static class Isolation
+    {
+        private static readonly string[] Own = { "Stubs", "Valratra", "Player", "Tests" };
+
+        private class Context : AssemblyLoadContext
+        {
+            protected override Assembly Load(AssemblyName name) =>
+                Own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
+        }
+
+        /// <summary>True in the default context, after running the calling test in a fresh one.</summary>
+        public static bool Isolated(object test, [CallerMemberName] string method = null)
+        {
+            if (AssemblyLoadContext.GetLoadContext(typeof(Isolation).Assembly) != AssemblyLoadContext.Default) return false;
+            Type type = new Context().LoadFromAssemblyPath(typeof(Isolation).Assembly.Location).GetType(test.GetType().FullName);
+            TextWriter output = Console.Out, error = Console.Error;
+            var errors = new StringWriter();
+            var captured = new StringWriter();
+            AppContext.SetData("output", captured);
+            Console.SetOut(captured);
+            Console.SetError(errors);
+            try { type.GetMethod(method).Invoke(Activator.CreateInstance(type), null); }
+            catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            finally { Console.SetOut(output); Console.SetError(error); }
+            Assert.DoesNotContain("Exception", errors.ToString());
+            return true;
+        }
+
+        public static string Output => AppContext.GetData("output").ToString();
+    }
+
+    /// <summary>One run of the player, with its own data folder and a fixed seed.</summary>
+    public class Session
+    {
+        public readonly string Data;
+        private int _mark;
+
+        public Session(params string[] args) : this(null, args) { }
+
+        public Session(string data, params string[] args)
+        {
+            Data = data ?? Directory.CreateTempSubdirectory("zigzag").FullName;
+            Player.Program.Start(args.Concat(new[] { "--data", Data, "--seed", "7" }).ToArray());
+            _mark = Isolation.Output.Length;
+        }
+
+        /// <summary>Runs the commands; answers what they printed.</summary>
+        public string Do(params string[] commands)
+        {
+            foreach (string command in commands) Player.Program.Execute(command);
+            string output = Isolation.Output;
+            string added = output.Substring(_mark);
+            _mark = output.Length;
+            return added;
+        }
+
+        public string Screen => Player.Program.Screen();
+
+        public static GameObject Find(string name) =>
+            Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).First(t => t.name == name).gameObject;
+
+        public static T Find<T>() where T : Component =>
+            Engine.Roots.SelectMany(r => r.GetComponentsInChildren<T>(true)).First();
+
+        public static T Get<T>(object target, string field) => (T)Field(target, field).GetValue(target);
+
+        public static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
+
+        private static FieldInfo Field(object target, string field)
+        {
+            for (Type t = target.GetType(); ; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) return f;
+            }
+        }
+    }
+}
