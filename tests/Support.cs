@@ -3,6 +3,8 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.Loader;
 using UnityEngine;
+using Valratra.Games.ZigZag;
+using Valratra.Utils;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -27,6 +29,13 @@ namespace Tests
         public static bool Isolated(object test, [CallerMemberName] string method = null)
         {
             if (AssemblyLoadContext.GetLoadContext(typeof(Isolation).Assembly) != AssemblyLoadContext.Default) return false;
+            Run(test, method);
+            return true;
+        }
+
+        /// <summary>Runs one method of the test in a fresh context, as a new process would.</summary>
+        public static void Run(object test, string method, params object[] args)
+        {
             Type type = new Context().LoadFromAssemblyPath(typeof(Isolation).Assembly.Location).GetType(test.GetType().FullName);
             TextWriter output = Console.Out, error = Console.Error;
             var errors = new StringWriter();
@@ -34,11 +43,10 @@ namespace Tests
             AppContext.SetData("output", captured);
             Console.SetOut(captured);
             Console.SetError(errors);
-            try { type.GetMethod(method).Invoke(Activator.CreateInstance(type), null); }
+            try { type.GetMethod(method).Invoke(Activator.CreateInstance(type), args); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             finally { Console.SetOut(output); Console.SetError(error); }
             Assert.DoesNotContain("Exception", errors.ToString());
-            return true;
         }
 
         public static string Output => AppContext.GetData("output").ToString();
@@ -70,6 +78,46 @@ namespace Tests
         }
 
         public string Screen => Player.Program.Screen();
+
+        /// <summary>A data folder holding this save, as an earlier run would have left it.</summary>
+        public static string Saved(SaveData data)
+        {
+            string folder = Directory.CreateTempSubdirectory("zigzag").FullName;
+            Engine.Configure(RuntimePlatform.Android, folder, null, null);
+            JsonSerialization.SaveJSON(data);
+            return folder;
+        }
+
+        /// <summary>What the save file holds now, decrypted.</summary>
+        public static SaveData Stored(string folder)
+        {
+            var prefs = System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(Path.Combine(folder, "PlayerPrefs.json")));
+            return JsonUtility.FromJson<SaveData>(EncryptionHelper.Decrypt(prefs[Application.identifier]));
+        }
+
+        /// <summary>Starts a run with the middle lane cleared of obstacles and stars up to piece 10.</summary>
+        public void StartRun()
+        {
+            Do("click Start");
+            foreach (PathElement element in Pieces.Take(10).SelectMany(p => p.GetComponentsInChildren<PathElement>()))
+            {
+                element.RemoveObstacle();
+                element.RemoveStar();
+            }
+        }
+
+        /// <summary>The path element of piece n in the player's starting lane.</summary>
+        public static PathElement Middle(int piece) => Pieces[piece].GetComponentsInChildren<PathElement>()[1];
+
+        public static List<Transform> Pieces => Get<List<Transform>>(Find<PathGenerator>(), "_pathPieces");
+
+        /// <summary>A run that ends on an obstacle three pieces ahead.</summary>
+        public string Crash()
+        {
+            StartRun();
+            Middle(3).AddObstacle();
+            return Do("wait 2");
+        }
 
         public static GameObject Find(string name) =>
             Engine.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>(true)).First(t => t.name == name).gameObject;
