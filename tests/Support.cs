@@ -26,10 +26,10 @@ namespace Tests
         }
 
         /// <summary>True in the default context, after running the calling test in a fresh one.</summary>
-        public static bool Isolated(object test, [CallerMemberName] string method = null)
+        public static bool Isolated(object test, object[] args = null, [CallerMemberName] string method = null)
         {
             if (AssemblyLoadContext.GetLoadContext(typeof(Isolation).Assembly) != AssemblyLoadContext.Default) return false;
-            Run(test, method);
+            Run(test, method, args ?? new object[0]);
             return true;
         }
 
