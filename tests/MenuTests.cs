@@ -12,7 +12,7 @@ namespace Tests
     {
         private static Session Ready(SaveData saved = null)
         {
-            var game = saved == null ? new Session() : new Session(Saved(saved));
+            var game = saved == null ? new Session() : Session.On(Saved(saved));
             game.Do("wait 1");
             return game;
         }

@@ -58,9 +58,12 @@ namespace Tests
         public readonly string Data;
         private int _mark;
 
-        public Session(params string[] args) : this(null, args) { }
+        public Session(params string[] args) : this(args, null) { }
 
-        public Session(string data, params string[] args)
+        /// <summary>A run on a data folder that an earlier run left.</summary>
+        public static Session On(string data, params string[] args) => new Session(args, data);
+
+        private Session(string[] args, string data)
         {
             Data = data ?? Directory.CreateTempSubdirectory("zigzag").FullName;
             Player.Program.Start(args.Concat(new[] { "--data", Data, "--seed", "7" }).ToArray());

@@ -1,0 +1,138 @@
+using GooglePlayGames;
+using UnityEngine;
+using Valratra.Games.ZigZag;
+using Valratra.ThirdParties.Ads;
+using static Tests.Session;
+
+namespace Tests
+{
+    /// <summary>Jobs 15 to 20: progress, services at start-up, ad units, platforms and test scenes.</summary>
+    public class ServicesTests
+    {
+        [Fact]
+        public void ProgressSurvivesARestartEncrypted()
+        {
+            if (System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(GetType().Assembly) != System.Runtime.Loader.AssemblyLoadContext.Default) return;
+            string data = Directory.CreateTempSubdirectory("zigzag").FullName;
+            Isolation.Run(this, nameof(FirstRun), data);
+            Assert.DoesNotContain("Gems", File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")));
+            Isolation.Run(this, nameof(SecondRun), data);
+        }
+
+        public void FirstRun(string data)
+        {
+            var game = Session.On(data);
+            game.Do("wait 1", "click ClaimGems", "click Settings", "click Sound", "click Back");
+            SaveDataManager.Instance.Gems = 500;
+            SaveDataManager.Instance.NoAdsBought = true;
+            game.Crash();
+            game.Do("click Menu", "wait 0.5", "click Shop", "wait 0.5", "click Right", "click Buy");
+        }
+
+        public void SecondRun(string data)
+        {
+            var game = Session.On(data);
+            game.Do("wait 1");
+            Assert.True(SaveDataManager.Instance.HighestScore > 0);
+            Assert.Equal(400, SaveDataManager.Instance.Gems);
+            Assert.Equal(1, SaveDataManager.Instance.CurrentHero);
+            Assert.Equal(new List<bool> { true, true, false }, SaveDataManager.Instance.BoughtHeroes);
+            Assert.True(SaveDataManager.Instance.AudioMuted);
+            Assert.True(SaveDataManager.Instance.NoAdsBought);
+            Assert.Equal(1, SaveDataManager.Instance.DailyGemsCurrentTier);
+            Assert.Contains("DailyTime: 23:59", game.Screen);
+            Assert.True(Find("Ninja").activeSelf);
+        }
+
+        [Fact]
+        public void GameServicesSignInLoadAndReportTheBest()
+        {
+            if (Isolation.Isolated(this)) return;
+            PlayGamesPlatform.Instance.localUser.Authenticate(_ => { });
+            PlayGamesPlatform.Instance.ReportScore(900, "leaderboard-Android", _ => { });
+            var game = Session.On(Saved(new SaveData { HighestScore = 42 }));
+            string output = game.Do("wait 1");
+            Assert.Contains("Play Games: signed out", output);
+            Assert.True(PlayGamesPlatform.Instance.IsAuthenticated());
+            Assert.Equal(900, SaveDataManager.Instance.HighestScore);
+        }
+
+        [Fact]
+        public void SavedBestIsReportedAtStartUp()
+        {
+            if (Isolation.Isolated(this)) return;
+            Session.On(Saved(new SaveData { HighestScore = 42 })).Do("wait 1");
+            PlayGamesPlatform.Instance.LoadScores("leaderboard-Android", 0, 1, 0, 0, data => Assert.Equal(42, data.PlayerScore.value));
+        }
+
+        [Fact]
+        public void AdUnitsRotateOnErrorsAndRestartOnClose()
+        {
+            if (Isolation.Isolated(this)) return;
+            string settings = Path.GetTempFileName();
+            File.WriteAllText(settings, "{\"interstitial-0\": \"int-A\", \"interstitial-1\": \"int-B\", \"banner-0\": \"ban-A\", \"rewarded-1\": \"rew-B\"}");
+            var game = new Session("--remote-settings", settings);
+            string output = game.Do("wait 1");
+            Assert.Contains("InterstitialAd int-A loaded", output);
+            Assert.Contains("RewardBasedVideoAd rewarded-Android loaded", output);
+            ThirdPartyAds.Instance.OnError("no fill", Ads.AdTypes.INTERSTITIAL, "");
+            Assert.Contains("InterstitialAd int-B loaded", game.Do("wait 0.1"));
+            ThirdPartyAds.Instance.OnError("no fill", Ads.AdTypes.INTERSTITIAL, "");
+            Assert.DoesNotContain("loaded", game.Do("wait 0.1"));
+            ThirdPartyAds.Instance.OnError("no fill", Ads.AdTypes.INTERSTITIAL, "");
+            Assert.Contains("InterstitialAd int-B loaded", game.Do("wait 0.1"));
+            ThirdPartyAds.Instance.OnClose(Ads.AdTypes.INTERSTITIAL, "Admob", "");
+            Assert.Contains("InterstitialAd int-A loaded", game.Do("wait 0.1"));
+            ThirdPartyAds.Instance.FetchBannerAd();
+            ThirdPartyAds.Instance.ShowBanner();
+            Assert.Contains("BannerView ban-A loaded", game.Do("wait 0.1"));
+        }
+
+        [Theory]
+        [InlineData("IPhonePlayer", "Leaderboards: leaderboard-Android 0")]
+        [InlineData("LinuxEditor", "")]
+        public void EveryPlatformReachesTheMainMenu(string platform, string leaderboard)
+        {
+            if (Isolation.Isolated(this, new object[] { platform, leaderboard })) return;
+            var game = new Session("--platform", platform);
+            game.Do("wait 1");
+            Assert.Contains("[PanelMainMenu]", game.Screen);
+            Assert.Contains(leaderboard, game.Do("click Leaderboard"));
+        }
+
+        [Fact]
+        public void TestAdsSceneShowsEachAdType()
+        {
+            if (Isolation.Isolated(this)) return;
+            var game = new Session("TestAds");
+            string output = game.Do("wait 0.1", "click ShowBanner", "wait 0.1");
+            Assert.Contains("Ads: initialised YOUR_ADMOB_APP_ID", output);
+            Assert.Contains("BannerView  loaded", output);
+            Assert.Contains("BannerView  hidden", game.Do("click HideBanner"));
+            output = game.Do("click ShowInterstitial", "wait 0.1");
+            Assert.Contains("InterstitialAd  opening", output);
+            Assert.Contains("InterstitialAd  closed", output);
+            Assert.Contains("RewardBasedVideoAd  rewarded", game.Do("click ShowRewarded", "wait 0.1"));
+            game.Do("click GameServices");
+            Assert.Contains("buttons: Authenticate", game.Screen);
+            game.Do("click Ads", "click InApps");
+            Assert.Equal("---", game.Screen);
+        }
+
+        [Fact]
+        public void TestGameServicesSceneSignsInAndShowsTheUI()
+        {
+            if (Isolation.Isolated(this)) return;
+            var game = new Session("TestGameServices");
+            game.Do("wait 0.1", "click Authenticate");
+            Assert.True(PlayGamesPlatform.Instance.IsAuthenticated());
+            Assert.Contains("Achievements: ", game.Do("click Achievements"));
+            Assert.Contains("Leaderboard YOUR_LEADERBOARD_ID: 0", game.Do("click Leaderboard"));
+            game.Do("click SignOut");
+            Assert.False(PlayGamesPlatform.Instance.IsAuthenticated());
+            Assert.Contains("Nobody is signed in", game.Do("click Leaderboard"));
+            game.Do("click Ads");
+            Assert.Contains("buttons: ShowBanner", game.Screen);
+        }
+    }
+}
