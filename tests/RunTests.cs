@@ -164,5 +164,49 @@ namespace Tests
             for (int i = 0; i < 3; i++) GameManager.Instance.ResetGame();
             Assert.Equal(0, Shown(game.Do("wait 0.1")));
         }
+    
+        [Fact]
+        public void ContinueGameResumesTheRunAfterACrash()
+        {
+            if (Isolation.Isolated(this)) return;
+            var game = Ready();
+            game.Crash();
+            GameManager.Instance.ContinueGame();
+            Assert.True(Get<bool>(Find<CameraController>(), "_followingPlayer"));
+            Assert.True(Find("Runner").GetComponentsInChildren<ParticleSystem>()[0].isPlaying);
+            Assert.True(Find("Shadow").activeSelf);
+            game.Do(() => InputManager.Instance.TapLeftButton());
+            game.Do("wait 0.3");
+            Assert.Equal(1f, Find<PlayerController>().transform.position.z, 3);
+            game.Do(() => InputManager.Instance.TapRightButton());
+            game.Do("wait 0.3");
+            Assert.False(Get<bool>(Find<CameraController>(), "_followingPlayer"));
+            Assert.False(Find("Runner").GetComponentsInChildren<ParticleSystem>()[0].isPlaying);
+        }
+    
+        private static string Lanes(Transform piece) =>
+            new string(piece.GetComponentsInChildren<PathElement>().Select(e => e.HasObstacle ? 'X' : e.HasStar ? '*' : '.').ToArray());
+
+        [Fact]
+        public void PathAlwaysLeavesALaneOpenAndKeepsTheStartClear()
+        {
+            if (Isolation.Isolated(this)) return;
+            Ready();
+            PathGenerator path = Find<PathGenerator>();
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+            typeof(PathGenerator).GetMethod("OnResetGame", flags).Invoke(path, null);
+            List<string> rows = Pieces.Select(Lanes).ToList();
+            for (int i = 0; i < 2000; i++)
+            {
+                typeof(PathGenerator).GetMethod("UpdateObstaclesInPathPiece", flags).Invoke(path, new object[] { Pieces[0] });
+                rows.Add(Lanes(Pieces[0]));
+            }
+            Assert.DoesNotContain('X', rows[0]);
+            Assert.DoesNotContain('*', rows[0] + rows[1]);
+            Assert.Contains(rows, r => r.Contains('X'));
+            Assert.Contains(rows, r => r.Contains('*'));
+            for (int i = 1; i < rows.Count; i++)
+                Assert.True(Enumerable.Range(0, 3).Any(l => rows[i - 1][l] != 'X' && rows[i][l] != 'X'), $"pieces {i - 1} and {i} block every lane");
+        }
     }
 }

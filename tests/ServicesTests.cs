@@ -134,5 +134,28 @@ namespace Tests
             game.Do("click Ads");
             Assert.Contains("buttons: ShowBanner", game.Screen);
         }
+    
+        [Fact]
+        public void CallsWithNoCallerInTheGameReachTheServices()
+        {
+            if (Isolation.Isolated(this)) return;
+            var game = new Session();
+            game.Do("wait 1");
+            Assert.Contains("Achievement achievement-Android-1: 100%", game.Do(() => ThirdPartyGameServices.Instance.UnlockScoreAchievemnt(1)));
+            Assert.Contains("Leaderboards: leaderboard-Android 0", game.Do(() => Valratra.ThirdParties.GameServices.GameServices.ShowAllLeaderboardsUI()));
+            int loaded = -1;
+            ThirdPartyManager.OnHighScoreLoadedCallback += score => loaded = score;
+            Valratra.ThirdParties.GameServices.GameServices.GetScore("leaderboard-Android");
+            Assert.Equal(0, loaded);
+            Ads.InitTest("test");
+            Ads.SetLogging(true);
+            Assert.True(Ads.isBannerReady());
+            Assert.True(Ads.isRewardedVideoReady());
+            Ads.FetchVideoAd("video");
+            Assert.False(Ads.isVideoReady());
+            Assert.Contains("InterstitialAd video loaded", game.Do("wait 0.1"));
+            Assert.True(Ads.isInterstitialReady() && Ads.isVideoReady());
+            Assert.Contains("InterstitialAd video opening", game.Do(() => Ads.ShowVideoInterstitialWithZone("")));
+        }
     }
 }

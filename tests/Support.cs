@@ -80,6 +80,13 @@ namespace Tests
             return added;
         }
 
+        /// <summary>Runs test code as a caller in the game would; answers what it printed.</summary>
+        public string Do(Action call)
+        {
+            call();
+            return Do();
+        }
+
         public string Screen => Player.Program.Screen();
 
         /// <summary>A data folder holding this save, as an earlier run would have left it.</summary>
