@@ -162,6 +162,19 @@ namespace Tests
         }
 
         [Fact]
+        public void PoolHandsBackReleasedItemsBeforeCopying()
+        {
+            if (Isolation.Isolated(this)) return;
+            var prefab = new GameObject("Star");
+            var pool = new Valratra.DesignPatterns.Pool<Transform>(prefab.transform);
+            Transform first = pool.Get(), second = pool.Get();
+            Assert.NotSame(first, second);
+            Assert.NotSame(prefab.transform, first);
+            pool.Release(first);
+            Assert.Same(first, pool.Get());
+        }
+
+        [Fact]
         public void EasingWrapsIntoOneCycle()
         {
             Assert.Equal(0.25f, EasingUtils.Evaluate(1.25f, Easing.Linear), 5);

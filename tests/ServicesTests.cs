@@ -19,7 +19,7 @@ namespace Tests
             Isolation.Run(this, nameof(SecondRun), data);
         }
 
-        public void FirstRun(string data)
+        private void FirstRun(string data)
         {
             var game = Session.On(data);
             game.Do("wait 1", "click ClaimGems", "click Settings", "click Sound", "click Back");
@@ -29,7 +29,7 @@ namespace Tests
             game.Do("click Menu", "wait 0.5", "click Shop", "wait 0.5", "click Right", "click Buy");
         }
 
-        public void SecondRun(string data)
+        private void SecondRun(string data)
         {
             var game = Session.On(data);
             game.Do("wait 1");

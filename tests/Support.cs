@@ -43,7 +43,7 @@ namespace Tests
             AppContext.SetData("output", captured);
             Console.SetOut(captured);
             Console.SetError(errors);
-            try { type.GetMethod(method).Invoke(Activator.CreateInstance(type), args); }
+            try { type.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(Activator.CreateInstance(type), args); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
             finally { Console.SetOut(output); Console.SetError(error); }
             Assert.DoesNotContain("Exception", errors.ToString());
