@@ -30,11 +30,7 @@ namespace GoogleMobileAds.Api
         public string Message { get; set; }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     /// <summary>What every ad type shares: its unit id, load state and the events it prints.</summary>
     public abstract class Ad
@@ -74,23 +70,10 @@ namespace GoogleMobileAds.Api
 
     public class BannerView : Ad
     {
-        private bool _hidden;
-
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { AdUnitId = adUnitId; }
 
-        public void LoadAd(AdRequest request)
-        {
-            _hidden = false;
-            Load(AdUnitId);
-        }
-
-        public bool IsShowing => Loaded && !_hidden;
-
-        public void Hide()
-        {
-            _hidden = true;
-            Console.WriteLine($"Ads: BannerView {AdUnitId} hidden");
-        }
+        public void LoadAd(AdRequest request) => Load(AdUnitId);
+        public void Hide() => Console.WriteLine($"Ads: BannerView {AdUnitId} hidden");
     }
 
     public class InterstitialAd : Ad
@@ -122,7 +105,7 @@ namespace GoogleMobileAds.Api
             Loaded = false;
             Open();
             Console.WriteLine($"Ads: RewardBasedVideoAd {AdUnitId} rewarded");
-            OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+            OnAdRewarded?.Invoke(this, new Reward());
             Close();
         }
     }

@@ -12,7 +12,6 @@ namespace GooglePlayGames.BasicApi
 
     public class LeaderboardScoreData
     {
-        public string Id { get; internal set; }
         public IScore PlayerScore { get; internal set; }
     }
 }
@@ -45,7 +44,7 @@ namespace GooglePlayGames
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
             Scores.TryGetValue(leaderboardId, out long best);
-            callback(new LeaderboardScoreData { Id = leaderboardId, PlayerScore = new Score { userID = localUser.id, value = best } });
+            callback(new LeaderboardScoreData { PlayerScore = new Score { userID = localUser.id, value = best } });
         }
     }
 }

@@ -97,7 +97,7 @@ namespace Tests
             var game = Ready();
             game.StartRun();
             Middle(3).AddObstacle();
-            Obstacle obstacle = Middle(3).GetComponentInChildren<Obstacle>();
+            Obstacle obstacle = Middle(3).GetComponentsInChildren<Obstacle>()[0];
             string output = game.Do("wait 1.2");
             Assert.Equal(Valratra.UI.ValratraPanel.State.Open, GameCanvas.Instance.PanelGameOver.CurrentState);
             Assert.NotEqual(Vector3.one, obstacle.transform.localScale);

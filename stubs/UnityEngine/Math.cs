@@ -121,7 +121,6 @@ namespace UnityEngine
             if (Dot(a, b) < 0) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
             return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).Normalized();
         }
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
 
         public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
         {
@@ -153,7 +152,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = MathF.PI;
         public const float Deg2Rad = MathF.PI / 180f;
         public const float Rad2Deg = 180f / MathF.PI;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
@@ -168,7 +166,6 @@ namespace UnityEngine
     {
         private static System.Random _random = new System.Random();
         public static void InitState(int seed) { _random = new System.Random(seed); }
-        public static float value => (float)_random.NextDouble();
         /// <summary>Inclusive of both ends, as Unity's float overload.</summary>
         public static float Range(float min, float max) => min + (max - min) * (float)_random.NextDouble();
         /// <summary>Excludes max, as Unity's int overload.</summary>

@@ -50,8 +50,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public float distance;
-        public Vector3 point;
     }
 
     public static class Physics
@@ -81,7 +79,7 @@ namespace UnityEngine
                         far = MathF.Min(far, MathF.Max(t1, t2));
                     }
                     if (miss || near > far || near < 0 || near > maxDistance) continue;
-                    hits.Add(new RaycastHit { collider = box, distance = near, point = ray.origin + ray.direction * near });
+                    hits.Add(new RaycastHit { collider = box });
                 }
             }
             return hits.ToArray();
