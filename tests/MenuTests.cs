@@ -10,13 +10,6 @@ namespace Tests
     /// <summary>Jobs 9 to 14: what the main menu opens.</summary>
     public class MenuTests
     {
-        private static Session Ready(SaveData saved = null)
-        {
-            var game = saved == null ? new Session() : Session.On(Saved(saved));
-            game.Do("wait 1");
-            return game;
-        }
-
         [Fact]
         public void ShopBrowsesBuysAndSelectsHeroes()
         {

@@ -7,13 +7,6 @@ namespace Tests
     /// <summary>Jobs 2 to 8: a run from the main menu to the crash and back.</summary>
     public class RunTests
     {
-        private static Session Ready()
-        {
-            var game = new Session();
-            game.Do("wait 1");
-            return game;
-        }
-
         [Fact]
         public void StartingARunOpensTheGamePanelAndTurnsThePath()
         {

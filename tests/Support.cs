@@ -60,6 +60,14 @@ namespace Tests
 
         public Session(params string[] args) : this(args, null) { }
 
+        /// <summary>A game at its main menu, on this save when one is given.</summary>
+        public static Session Ready(SaveData saved = null)
+        {
+            var game = saved == null ? new Session() : On(Saved(saved));
+            game.Do("wait 1");
+            return game;
+        }
+
         /// <summary>A run on a data folder that an earlier run left.</summary>
         public static Session On(string data, params string[] args) => new Session(args, data);
 
