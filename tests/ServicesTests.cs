@@ -139,8 +139,7 @@ namespace Tests
         public void CallsWithNoCallerInTheGameReachTheServices()
         {
             if (Isolation.Isolated(this)) return;
-            var game = new Session();
-            game.Do("wait 1");
+            var game = Ready();
             Assert.Contains("Achievement achievement-Android-1: 100%", game.Do(() => ThirdPartyGameServices.Instance.UnlockScoreAchievemnt(1)));
             Assert.Contains("Leaderboards: leaderboard-Android 0", game.Do(() => Valratra.ThirdParties.GameServices.GameServices.ShowAllLeaderboardsUI()));
             int loaded = -1;
