@@ -35,7 +35,7 @@ namespace UnityEngine
         /// <summary>Loads a scene at once, as the player does with its first scene.</summary>
         public static void Open(string name)
         {
-            LoadScene(_scenes.FindIndex(s => s.name == name), LoadSceneMode.Single, name);
+            LoadScene(SceneIndex(name), LoadSceneMode.Single, name);
         }
 
         public static void PressKey(KeyCode key) => KeysDown.Add(key);
