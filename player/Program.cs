@@ -31,7 +31,7 @@ namespace Player
             return 0;
         }
 
-        /// <summary>Options: [SCENE] [--platform P] [--data DIR] [--remote-settings FILE] [--seed N].</summary>
+        /// <summary>Options: [SCENE] [--platform P] [--data DIR] [--remote-settings FILE] [--no-fill UNIT,...] [--seed N].</summary>
         public static void Start(string[] args)
         {
             string scene = "Loader", data = null, remote = null;
@@ -44,6 +44,7 @@ namespace Player
                     case "--platform": platform = Enum.Parse<RuntimePlatform>(args[++i]); break;
                     case "--data": data = args[++i]; break;
                     case "--remote-settings": remote = args[++i]; break;
+                    case "--no-fill": GoogleMobileAds.Api.Ad.NoFill.UnionWith(args[++i].Split(',')); break;
                     case "--seed": seed = int.Parse(args[++i]); break;
                     default: scene = args[i]; break;
                 }
@@ -52,6 +53,7 @@ namespace Player
             Engine.Configure(platform, data, remote, seed);
             Scenes.Register();
             Engine.Open(scene);
+            Frames(1);
         }
 
         /// <summary>Runs one command, then prints the screen.</summary>

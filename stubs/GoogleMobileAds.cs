@@ -1,5 +1,6 @@
-// Stand-in for the mobile ads SDK (GoogleMobileAds.Api), an ads service: every load succeeds on the
-// next frame; a loaded banner shows until hidden; showing a loaded interstitial raises opening then
+// Stand-in for the mobile ads SDK (GoogleMobileAds.Api), an ads service: a load answers on the next
+// frame, failing with no ad to fill for the units in NoFill (set by the start) and succeeding for the
+// rest; a loaded banner shows until hidden; showing a loaded interstitial raises opening then
 // closed, a rewarded video opening, rewarded, closed; showing what is not loaded does nothing.
 using UnityEngine;
 
@@ -41,6 +42,9 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
 
+        /// <summary>Units that have no ad to fill: their loads fail.</summary>
+        public static readonly HashSet<string> NoFill = new HashSet<string>();
+
         protected string AdUnitId;
         protected bool Loaded;
         private bool _destroyed;
@@ -51,6 +55,12 @@ namespace GoogleMobileAds.Api
             Engine.Later(() =>
             {
                 if (_destroyed) return;
+                if (NoFill.Contains(adUnitId))
+                {
+                    Console.WriteLine($"Ads: {GetType().Name} {AdUnitId} failed to load: no fill");
+                    OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                    return;
+                }
                 Loaded = true;
                 Raise("loaded", OnAdLoaded);
             });

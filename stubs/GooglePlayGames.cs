@@ -1,5 +1,6 @@
 // Stand-in for the Play Games SDK (GooglePlayGames, GooglePlayGames.BasicApi): a local platform
-// whose sign-in succeeds; scores per leaderboard in memory; UI calls print what would show.
+// whose sign-in succeeds; scores per leaderboard kept in PlayGamesPlatform.json in the data folder;
+// sign-in, sign-out and the UI calls print what would show.
 using GooglePlayGames.BasicApi;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -21,6 +22,17 @@ namespace GooglePlayGames
     public class PlayGamesPlatform : Local
     {
         public static PlayGamesPlatform Instance { get; } = new PlayGamesPlatform();
+
+        private class PlayGamesUser : LocalUser
+        {
+            public override void Authenticate(Action<bool> callback)
+            {
+                Console.WriteLine("Play Games: signed in");
+                base.Authenticate(callback);
+            }
+        }
+
+        public override ILocalUser localUser { get; } = new PlayGamesUser();
 
         public static PlayGamesPlatform Activate()
         {

@@ -47,18 +47,7 @@ namespace Tests
         }
 
         [Fact]
-        public void RecycledPiecesScorePoints()
-        {
-            if (Isolation.Isolated(this)) return;
-            var game = Ready();
-            game.StartRun();
-            game.Do("wait 1.5");
-            Assert.True(ScoreManager.Instance.CurrentScore > 3);
-            Assert.Contains($"Score: {ScoreManager.Instance.CurrentScore}", game.Screen);
-        }
-
-        [Fact]
-        public void LevelUpSoundPlaysAtEveryFiveHundredPoints()
+        public void RecycledPiecesScorePointsAndEveryFiveHundredLevelUp()
         {
             if (Isolation.Isolated(this)) return;
             var game = Ready();
@@ -66,6 +55,7 @@ namespace Tests
             Set(ScoreManager.Instance, "_currentScore", 497);
             string output = game.Do("wait 1.5");
             Assert.InRange(ScoreManager.Instance.CurrentScore, 501, 510);
+            Assert.Contains($"Score: {ScoreManager.Instance.CurrentScore}", game.Screen);
             Assert.Single(output.Split('\n'), l => l.StartsWith("♪ LevelUp"));
         }
 
@@ -105,7 +95,9 @@ namespace Tests
             float height = Find<PlayerController>().transform.localPosition.y;
             game.Do("wait 0.3");
             Assert.True(Find<PlayerController>().transform.localPosition.y > height);
-            GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("leaderboard-Android", 0, 1, 0, 0, data => Assert.Equal(score, data.PlayerScore.value));
+            long reported = -1;
+            GooglePlayGames.PlayGamesPlatform.Instance.LoadScores("leaderboard-Android", 0, 1, 0, 0, data => reported = data.PlayerScore.value);
+            Assert.Equal(score, reported);
             game.Do("key Escape", "dialog yes");
             Assert.Equal(score, Stored(game.Data).HighestScore);
         }

@@ -32,7 +32,7 @@ namespace Tests
         private void SecondRun(string data)
         {
             var game = Session.On(data);
-            game.Do("wait 1");
+            Assert.DoesNotContain("opening", game.Do("wait 1"));
             Assert.True(SaveDataManager.Instance.HighestScore > 0);
             Assert.Equal(400, SaveDataManager.Instance.Gems);
             Assert.Equal(1, SaveDataManager.Instance.CurrentHero);
@@ -45,59 +45,59 @@ namespace Tests
         }
 
         [Fact]
-        public void GameServicesSignInLoadAndReportTheBest()
+        public void GameServicesSignInReportTheBestAndKeepItAcrossAReinstall()
         {
-            if (Isolation.Isolated(this)) return;
-            PlayGamesPlatform.Instance.localUser.Authenticate(_ => { });
-            PlayGamesPlatform.Instance.ReportScore(900, "leaderboard-Android", _ => { });
-            var game = Session.On(Saved(new SaveData { HighestScore = 42 }));
-            string output = game.Do("wait 1");
-            Assert.Contains("Play Games: signed out", output);
-            Assert.True(PlayGamesPlatform.Instance.IsAuthenticated());
+            if (System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(GetType().Assembly) != System.Runtime.Loader.AssemblyLoadContext.Default) return;
+            string data = Saved(new SaveData { HighestScore = 900 });
+            Isolation.Run(this, nameof(StartsSignedInWithTheBest), data);
+            File.Delete(Path.Combine(data, "PlayerPrefs.json"));
+            Isolation.Run(this, nameof(StartsSignedInWithTheBest), data);
+        }
+
+        private void StartsSignedInWithTheBest(string data)
+        {
+            string output = Session.On(data).Do("wait 1");
+            Assert.Contains("Play Games: signed out\nPlay Games: signed in", output);
             Assert.Equal(900, SaveDataManager.Instance.HighestScore);
         }
 
         [Fact]
-        public void SavedBestIsReportedAtStartUp()
-        {
-            if (Isolation.Isolated(this)) return;
-            Session.On(Saved(new SaveData { HighestScore = 42 })).Do("wait 1");
-            PlayGamesPlatform.Instance.LoadScores("leaderboard-Android", 0, 1, 0, 0, data => Assert.Equal(42, data.PlayerScore.value));
-        }
-
-        [Fact]
-        public void AdUnitsRotateOnErrorsAndRestartOnClose()
+        public void AdUnitsRotateOnFailedLoadsAndRestartOnClose()
         {
             if (Isolation.Isolated(this)) return;
             string settings = Path.GetTempFileName();
-            File.WriteAllText(settings, "{\"interstitial-0\": \"int-A\", \"interstitial-1\": \"int-B\", \"banner-0\": \"ban-A\", \"rewarded-1\": \"rew-B\"}");
-            var game = new Session("--remote-settings", settings);
-            string output = game.Do("wait 1");
-            Assert.Contains("InterstitialAd int-A loaded", output);
-            Assert.Contains("RewardBasedVideoAd rewarded-Android loaded", output);
+            File.WriteAllText(settings, "{\"interstitial-0\": \"int-A\", \"interstitial-1\": \"int-B\", \"banner-0\": \"ban-A\", \"banner-1\": \"ban-B\", \"rewarded-1\": \"rew-B\"}");
+            var game = new Session("--remote-settings", settings, "--no-fill", "ban-A,int-B");
+            Assert.Contains("RewardBasedVideoAd rewarded-Android loaded", game.Do("wait 1"));
+            ThirdPartyAds.Instance.ShowBanner();
+            Assert.Contains("BannerView ban-A failed to load", game.Do("wait 0.1"));
+            Assert.Contains("InterstitialAd int-A loaded", game.Do("click Start", "wait 0.1"));
+            ThirdPartyAds.Instance.ShowBanner();
+            Assert.Contains("BannerView ban-B loaded", game.Do("wait 0.1"));
             ThirdPartyAds.Instance.OnError("no fill", Ads.AdTypes.INTERSTITIAL, "");
-            Assert.Contains("InterstitialAd int-B loaded", game.Do("wait 0.1"));
-            ThirdPartyAds.Instance.OnError("no fill", Ads.AdTypes.INTERSTITIAL, "");
-            Assert.DoesNotContain("loaded", game.Do("wait 0.1"));
-            ThirdPartyAds.Instance.OnError("no fill", Ads.AdTypes.INTERSTITIAL, "");
-            Assert.Contains("InterstitialAd int-B loaded", game.Do("wait 0.1"));
+            string output = game.Do("wait 0.1");
+            Assert.Contains("InterstitialAd int-B failed to load", output);
+            Assert.DoesNotContain("int-A", output);
             ThirdPartyAds.Instance.OnClose(Ads.AdTypes.INTERSTITIAL, "Admob", "");
             Assert.Contains("InterstitialAd int-A loaded", game.Do("wait 0.1"));
             ThirdPartyAds.Instance.FetchBannerAd();
             ThirdPartyAds.Instance.ShowBanner();
-            Assert.Contains("BannerView ban-A loaded", game.Do("wait 0.1"));
+            Assert.Contains("BannerView ban-A failed to load", game.Do("wait 0.1"));
         }
 
         [Theory]
-        [InlineData("IPhonePlayer", "Leaderboards: leaderboard-Android 0")]
-        [InlineData("LinuxEditor", "")]
-        public void EveryPlatformReachesTheMainMenu(string platform, string leaderboard)
+        [InlineData("IPhonePlayer", "IOS", true)]
+        [InlineData("LinuxEditor", "Default", false)]
+        public void EveryPlatformReachesTheMainMenuWithItsOwnIds(string platform, string ids, bool sdk)
         {
-            if (Isolation.Isolated(this, new object[] { platform, leaderboard })) return;
+            if (Isolation.Isolated(this, new object[] { platform, ids, sdk })) return;
             var game = new Session("--platform", platform);
-            game.Do("wait 1");
+            game.Do("wait 1", "click Leaderboard");
+            string output = Isolation.Output;
             Assert.Contains("[PanelMainMenu]", game.Screen);
-            Assert.Contains(leaderboard, game.Do("click Leaderboard"));
+            Assert.Equal(sdk, output.Contains($"Ads: initialised app-{ids}"));
+            Assert.Equal(sdk, output.Contains($"Leaderboards: leaderboard-{ids} 0"));
+            Assert.Equal($"leaderboard-{ids}", Game.GameServices.LeaderboardHash);
         }
 
         [Fact]
@@ -105,11 +105,11 @@ namespace Tests
         {
             if (Isolation.Isolated(this)) return;
             var game = new Session("TestAds");
-            string output = game.Do("wait 0.1", "click ShowBanner", "wait 0.1");
-            Assert.Contains("Ads: initialised YOUR_ADMOB_APP_ID", output);
-            Assert.Contains("BannerView  loaded", output);
+            game.Do("wait 0.1", "click ShowBanner", "wait 0.1");
+            Assert.Contains("Ads: initialised YOUR_ADMOB_APP_ID", Isolation.Output);
+            Assert.Contains("BannerView  loaded", Isolation.Output);
             Assert.Contains("BannerView  hidden", game.Do("click HideBanner"));
-            output = game.Do("click ShowInterstitial", "wait 0.1");
+            string output = game.Do("click ShowInterstitial", "wait 0.1");
             Assert.Contains("InterstitialAd  opening", output);
             Assert.Contains("InterstitialAd  closed", output);
             Assert.Contains("RewardBasedVideoAd  rewarded", game.Do("click ShowRewarded", "wait 0.1"));

@@ -1,6 +1,8 @@
 // Stand-in for Unity's social API (UnityEngine.Social, UnityEngine.SocialPlatforms) with a local
-// platform: the editor's and Game Center's stand-in. Local user, scores and achievements live in
-// memory; the UI calls print what would show.
+// platform: the editor's and Game Center's stand-in. The local user lives in memory; scores and
+// achievements are kept in a file of the platform's own in the data folder, as a service keeps them
+// across installs; the UI calls print what would show.
+using System.Text.Json;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
@@ -40,20 +42,32 @@ namespace UnityEngine.SocialPlatforms
     {
         public string id { get; set; } = "local-player";
         public bool authenticated { get; set; }
-        public void Authenticate(Action<bool> callback) { authenticated = true; callback(true); }
+        public virtual void Authenticate(Action<bool> callback) { authenticated = true; callback(true); }
     }
 
-    /// <summary>Keeps the best score per leaderboard and the achievements' progress.</summary>
+    /// <summary>Keeps the best score per leaderboard and the achievements' progress, in
+    /// [platform].json in the data folder: loaded at first use, written on each change.</summary>
     public class Local : ISocialPlatform
     {
-        protected readonly Dictionary<string, long> Scores = new Dictionary<string, long>();
-        protected readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
+        public class Stored
+        {
+            public Dictionary<string, long> Scores { get; set; } = new Dictionary<string, long>();
+            public Dictionary<string, double> Achievements { get; set; } = new Dictionary<string, double>();
+        }
+
+        private Stored _stored;
+        private string File => Path.Combine(Application.persistentDataPath, GetType().Name + ".json");
+        private Stored Data => _stored ??= System.IO.File.Exists(File) ? JsonSerializer.Deserialize<Stored>(System.IO.File.ReadAllText(File)) : new Stored();
+        protected Dictionary<string, long> Scores => Data.Scores;
+        protected Dictionary<string, double> Achievements => Data.Achievements;
         public virtual ILocalUser localUser { get; } = new LocalUser();
+
+        private void Write() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Data));
 
         public void ReportScore(long score, string board, Action<bool> callback)
         {
             bool ok = localUser.authenticated;
-            if (ok && (!Scores.TryGetValue(board, out long best) || score > best)) Scores[board] = score;
+            if (ok && (!Scores.TryGetValue(board, out long best) || score > best)) { Scores[board] = score; Write(); }
             callback(ok);
         }
 
@@ -63,6 +77,7 @@ namespace UnityEngine.SocialPlatforms
             if (ok)
             {
                 Achievements[achievementID] = progress;
+                Write();
                 Console.WriteLine($"Achievement {achievementID}: {progress}%");
             }
             callback(ok);

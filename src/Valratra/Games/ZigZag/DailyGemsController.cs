@@ -176,7 +176,7 @@ namespace Valratra.Games.ZigZag
 		private void SaveData ()
 		{
 			SingletonMonobehaviour <SaveDataManager>.Instance.DailyGemsCurrentTier = _currentTier;
-			SingletonMonobehaviour <SaveDataManager>.Instance.DailyGemsLastClaimDate = _lastClaimDate.ToFileTime ();
+			SingletonMonobehaviour <SaveDataManager>.Instance.DailyGemsLastClaimDate = _lastClaimDate.ToFileTimeUtc ();
 			SingletonMonobehaviour <SaveDataManager>.Instance.Save ();
 		}
 

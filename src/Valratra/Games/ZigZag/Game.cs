@@ -99,7 +99,7 @@ namespace Valratra.Games.ZigZag
             public int GamesPerInterstitial = 3;
             public int GemsPerAd = 50;
 
-            public AdmobDef Admob { get { return AdmobAndroid; } }
+            public AdmobDef Admob { get { return Application.platform == RuntimePlatform.IPhonePlayer ? AdmobIOS : Application.platform == RuntimePlatform.Android ? AdmobAndroid : AdmobDefault; } }
 
             [Serializable]
             public class AdmobDef
@@ -128,8 +128,8 @@ namespace Valratra.Games.ZigZag
             [SerializeField]
             private List<string> DefaultAchievementsHashes;
 
-            public string LeaderboardHash { get { return AndroidLeaderboardHash; } }
-            public List<string> AchievementsHashes { get { return AndroidAchievementsHashes; } }
+            public string LeaderboardHash { get { return Application.platform == RuntimePlatform.IPhonePlayer ? IOSLeaderboardHash : Application.platform == RuntimePlatform.Android ? AndroidLeaderboardHash : DefaultLeaderboardHash; } }
+            public List<string> AchievementsHashes { get { return Application.platform == RuntimePlatform.IPhonePlayer ? IOSAchievementsHashes : Application.platform == RuntimePlatform.Android ? AndroidAchievementsHashes : DefaultAchievementsHashes; } }
         }
 
         [Serializable]

@@ -136,12 +136,9 @@ namespace Valratra.Games.ZigZag {
                 UnityMainThreadDispatcher.Instance().Enqueue( () => { Games.ZigZag.ThirdPartyManager.OnRewardedFinishedCallback( false ); } );
             }
 
-            // All three indices move forward on any failure, whatever the ad type.
-            _interstitialIndex++;
-            _bannerIndex++;
-            _rewardedIndex++;
-
+            // Only the failed type moves on to its next id.
             if( adType == Ads.AdTypes.INTERSTITIAL ) {
+                _interstitialIndex++;
                 if( _interstitialIndex < _interstitialHashes.Count ) {
                     FetchIntersitial();
                 } else {
@@ -151,12 +148,14 @@ namespace Valratra.Games.ZigZag {
                     _interstitialIndex = 0;
                 }
             } else if( adType == Ads.AdTypes.BANNER ) {
+                _bannerIndex++;
                 if( _bannerIndex < _bannerHashes.Count ) {
                     FetchBannerAd();
                 } else {
                     _bannerIndex = 0;
                 }
             } else if( adType == Ads.AdTypes.VIDEOREWARDED ) {
+                _rewardedIndex++;
                 if( _rewardedIndex < _rewardedHashes.Count ) {
                     FetchRewardedVideoAd();
                 } else {
