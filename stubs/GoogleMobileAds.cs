@@ -24,7 +24,7 @@ namespace GoogleMobileAds.Api
         public static readonly AdSize SmartBanner = new AdSize();
     }
 
-    public enum AdPosition { Top, Bottom }
+    public enum AdPosition { Bottom }
 
     public class AdFailedToLoadEventArgs : EventArgs
     {

@@ -7,9 +7,9 @@ using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum LeaderboardStart { TopScores = 1, PlayerCentered = 2 }
-    public enum LeaderboardCollection { Public = 1, Social = 2 }
-    public enum LeaderboardTimeSpan { Daily = 1, Weekly = 2, AllTime = 3 }
+    public enum LeaderboardStart { PlayerCentered }
+    public enum LeaderboardCollection { Public }
+    public enum LeaderboardTimeSpan { AllTime }
 
     public class LeaderboardScoreData
     {

@@ -62,7 +62,7 @@ namespace Tests
             Assert.DoesNotContain("♪", game.Do("click Sound"));
             Assert.Contains("SoundIcon: SoundOff", game.Screen);
             Assert.True(Stored(game.Data).AudioMuted);
-            Assert.Contains("Opening URL https://valratra.com/privacy", game.Do("click Terms"));
+            Assert.Contains("Opening URL https://example.com/privacy", game.Do("click Terms"));
             game.Do("click Back", "wait 0.5");
             Assert.DoesNotContain("[PanelSettings]", game.Screen);
             Assert.DoesNotContain("♪", game.Do("click Shop"));
@@ -75,7 +75,7 @@ namespace Tests
             var game = Ready();
             Assert.Contains("purchase of com.valratra.zigzag.noads declined", game.Do("click NoAds", "wait 0.1"));
             Assert.False(SaveDataManager.Instance.NoAdsBought);
-            IStoreListener store = InApps.Instance;
+            var store = (IStoreListener)typeof(InApps).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
             store.ProcessPurchase(new PurchaseEventArgs(new Product(new ProductDefinition("com.valratra.zigzag.noads", ProductType.NonConsumable))));
             Assert.True(Stored(game.Data).NoAdsBought);
             string output = game.Crash() + game.Do("click Menu", "wait 0.5");

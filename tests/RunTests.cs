@@ -13,7 +13,7 @@ namespace Tests
             if (Isolation.Isolated(this)) return;
             var game = Ready();
             Transform camera = Get<Transform>(Find<CameraController>(), "_camLocalTransform");
-            float before = Vector3.Distance(camera.localPosition, Find("GameAnchor").transform.localPosition);
+            float before = (camera.localPosition - Find("GameAnchor").transform.localPosition).magnitude;
             string output = game.Do("click Start", "wait 0.5");
             Assert.Contains("[PanelGame]", game.Screen);
             Assert.DoesNotContain("[PanelMainMenu]", game.Screen);
@@ -22,7 +22,7 @@ namespace Tests
             Assert.Contains("RewardBasedVideoAd rewarded-Android loaded", output);
             float early = Get<float>(Find<PathGenerator>(), "_currentRotationSpeed");
             Assert.True(early < 0);
-            Assert.True(Vector3.Distance(camera.localPosition, Find("GameAnchor").transform.localPosition) < before);
+            Assert.True((camera.localPosition - Find("GameAnchor").transform.localPosition).magnitude < before);
             Assert.True(Find("Runner").GetComponentsInChildren<ParticleSystem>()[0].isPlaying);
             game.Do("wait 1.5");
             Assert.True(Get<float>(Find<PathGenerator>(), "_currentRotationSpeed") < early);

@@ -19,13 +19,11 @@ namespace UnityEngine
         private static bool IsNull(Object o) => (object)o == null || o.destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
         public override bool Equals(object o) => o is Object u ? this == u : o == null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Clone(original, parent, (position, rotation));
 
@@ -177,8 +175,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
     }
 
@@ -234,8 +230,6 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines) c.done = true;
             coroutines.Clear();
         }
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -267,7 +261,7 @@ namespace UnityEngine
         }
     }
 
-    public enum Space { World, Self }
+    public enum Space { Self }
 
     public class Transform : Component
     {
@@ -333,9 +327,7 @@ namespace UnityEngine
 
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo = Space.Self)
         {
-            Quaternion q = Quaternion.Euler(xAngle, yAngle, zAngle);
-            if (relativeTo == Space.Self) _localRotation = _localRotation * q;
-            else rotation = q * rotation;
+            _localRotation = _localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
         }
     }
 
@@ -386,7 +378,7 @@ namespace UnityEngine
         public Vector3 size { get { return _size; } set { _size = value; } }
     }
 
-    public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
+    public enum FogMode { }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }

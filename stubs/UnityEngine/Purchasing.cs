@@ -9,10 +9,10 @@ namespace UnityEngine.Purchasing.Extension
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum InitializationFailureReason { NoProductsAvailable }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IExtensionProvider { }
 
@@ -44,7 +44,6 @@ namespace UnityEngine.Purchasing
 
     public interface IStoreController
     {
-        ProductCollection products { get; }
         void InitiatePurchase(string productId);
     }
 
@@ -87,7 +86,7 @@ namespace UnityEngine.Purchasing
         private class Store : IStoreController, IExtensionProvider
         {
             private readonly IStoreListener _listener;
-            public ProductCollection products { get; }
+            internal readonly ProductCollection products;
             public Store(IStoreListener listener, ProductCollection products) { _listener = listener; this.products = products; }
 
             public void InitiatePurchase(string productId)

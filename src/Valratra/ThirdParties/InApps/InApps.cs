@@ -8,8 +8,7 @@ namespace Valratra.ThirdParties.InApps {
     public class InApps : IStoreListener {
         public enum InAppsType {
             Consumable,
-            NonConsumable,
-            Subscription
+            NonConsumable
         }
 
         private static InApps instance;
@@ -17,12 +16,6 @@ namespace Valratra.ThirdParties.InApps {
 
         private IStoreController controller;
         private InAppsDelegate inAppsDelegate;
-
-        public static InApps Instance {
-            get {
-                return instance;
-            }
-        }
 
         public static void AddProduct( string productId, InAppsType type ) {
             Builder().AddProduct( productId, (ProductType)type );
