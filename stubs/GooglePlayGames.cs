@@ -49,13 +49,13 @@ namespace GooglePlayGames
         }
 
         public void ShowLeaderboardUI(string leaderboardId) =>
-            Show($"Leaderboard {leaderboardId}: {(Scores.TryGetValue(leaderboardId, out long v) ? v : 0)}");
+            Show($"Leaderboard {leaderboardId}: {(Data.Scores.TryGetValue(leaderboardId, out long v) ? v : 0)}");
 
         /// <summary>Answers the player's best on the leaderboard, 0 when none.</summary>
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
             LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
         {
-            Scores.TryGetValue(leaderboardId, out long best);
+            Data.Scores.TryGetValue(leaderboardId, out long best);
             callback(new LeaderboardScoreData { PlayerScore = new Score { userID = localUser.id, value = best } });
         }
     }

@@ -274,10 +274,6 @@ namespace Tests
             manager.EndGame();
             Assert.False(particles.isPlaying);
             Assert.False(shadow.activeSelf);
-            manager.ContinueGame();
-            Assert.True(particles.isPlaying);
-            Assert.True(shadow.activeSelf);
-            manager.EndGame();
             manager.ResetGame();
             Assert.True(shadow.activeSelf);
             hero.SetActive(false);

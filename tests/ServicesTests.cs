@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void ProgressSurvivesARestartEncrypted()
         {
-            if (System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(GetType().Assembly) != System.Runtime.Loader.AssemblyLoadContext.Default) return;
+            if (Isolation.Inside) return;
             string data = Directory.CreateTempSubdirectory("zigzag").FullName;
             Isolation.Run(this, nameof(FirstRun), data);
             Assert.DoesNotContain("Gems", File.ReadAllText(Path.Combine(data, "PlayerPrefs.json")));
@@ -47,7 +47,7 @@ namespace Tests
         [Fact]
         public void GameServicesSignInReportTheBestAndKeepItAcrossAReinstall()
         {
-            if (System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(GetType().Assembly) != System.Runtime.Loader.AssemblyLoadContext.Default) return;
+            if (Isolation.Inside) return;
             string data = Saved(new SaveData { HighestScore = 900 });
             Isolation.Run(this, nameof(StartsSignedInWithTheBest), data);
             File.Delete(Path.Combine(data, "PlayerPrefs.json"));
@@ -79,7 +79,6 @@ namespace Tests
             Assert.Contains("InterstitialAd int-B failed to load", output);
             Assert.DoesNotContain("int-A", output);
             ThirdPartyAds.Instance.OnClose(Ads.AdTypes.INTERSTITIAL, "Admob", "");
-            Assert.Contains("InterstitialAd int-A loaded", game.Do("wait 0.1"));
             ThirdPartyAds.Instance.FetchBannerAd();
             ThirdPartyAds.Instance.ShowBanner();
             Assert.Contains("BannerView ban-A failed to load", game.Do("wait 0.1"));

@@ -25,10 +25,13 @@ namespace Tests
                 Own.Contains(name.Name) ? LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, name.Name + ".dll")) : null;
         }
 
+        /// <summary>True inside a fresh context.</summary>
+        public static bool Inside => AssemblyLoadContext.GetLoadContext(typeof(Isolation).Assembly) != AssemblyLoadContext.Default;
+
         /// <summary>True in the default context, after running the calling test in a fresh one.</summary>
         public static bool Isolated(object test, object[] args = null, [CallerMemberName] string method = null)
         {
-            if (AssemblyLoadContext.GetLoadContext(typeof(Isolation).Assembly) != AssemblyLoadContext.Default) return false;
+            if (Inside) return false;
             Run(test, method, args ?? new object[0]);
             return true;
         }

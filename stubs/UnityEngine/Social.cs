@@ -1,7 +1,6 @@
 // Stand-in for Unity's social API (UnityEngine.Social, UnityEngine.SocialPlatforms) with a local
-// platform: the editor's and Game Center's stand-in. The local user lives in memory; scores and
-// achievements are kept in a file of the platform's own in the data folder, as a service keeps them
-// across installs; the UI calls print what would show.
+// platform: the editor's and Game Center's stand-in. Scores and achievements outlive a reinstall,
+// as a service keeps them; the UI calls print what would show.
 using System.Text.Json;
 using UnityEngine.SocialPlatforms;
 
@@ -57,9 +56,7 @@ namespace UnityEngine.SocialPlatforms
 
         private Stored _stored;
         private string File => Path.Combine(Application.persistentDataPath, GetType().Name + ".json");
-        private Stored Data => _stored ??= System.IO.File.Exists(File) ? JsonSerializer.Deserialize<Stored>(System.IO.File.ReadAllText(File)) : new Stored();
-        protected Dictionary<string, long> Scores => Data.Scores;
-        protected Dictionary<string, double> Achievements => Data.Achievements;
+        protected Stored Data => _stored ??= System.IO.File.Exists(File) ? JsonSerializer.Deserialize<Stored>(System.IO.File.ReadAllText(File)) : new Stored();
         public virtual ILocalUser localUser { get; } = new LocalUser();
 
         private void Write() => System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Data));
@@ -67,7 +64,7 @@ namespace UnityEngine.SocialPlatforms
         public void ReportScore(long score, string board, Action<bool> callback)
         {
             bool ok = localUser.authenticated;
-            if (ok && (!Scores.TryGetValue(board, out long best) || score > best)) { Scores[board] = score; Write(); }
+            if (ok && (!Data.Scores.TryGetValue(board, out long best) || score > best)) { Data.Scores[board] = score; Write(); }
             callback(ok);
         }
 
@@ -76,7 +73,7 @@ namespace UnityEngine.SocialPlatforms
             bool ok = localUser.authenticated;
             if (ok)
             {
-                Achievements[achievementID] = progress;
+                Data.Achievements[achievementID] = progress;
                 Write();
                 Console.WriteLine($"Achievement {achievementID}: {progress}%");
             }
@@ -84,10 +81,10 @@ namespace UnityEngine.SocialPlatforms
         }
 
         public void LoadScores(string leaderboardID, Action<IScore[]> callback) =>
-            callback(Scores.TryGetValue(leaderboardID, out long v) ? new IScore[] { new Score { userID = localUser.id, value = v } } : new IScore[0]);
+            callback(Data.Scores.TryGetValue(leaderboardID, out long v) ? new IScore[] { new Score { userID = localUser.id, value = v } } : new IScore[0]);
 
-        public void ShowAchievementsUI() => Show("Achievements: " + string.Join(", ", Achievements.Select(a => $"{a.Key} {a.Value}%")));
-        public void ShowLeaderboardUI() => Show("Leaderboards: " + string.Join(", ", Scores.Select(s => $"{s.Key} {s.Value}")));
+        public void ShowAchievementsUI() => Show("Achievements: " + string.Join(", ", Data.Achievements.Select(a => $"{a.Key} {a.Value}%")));
+        public void ShowLeaderboardUI() => Show("Leaderboards: " + string.Join(", ", Data.Scores.Select(s => $"{s.Key} {s.Value}")));
 
         protected void Show(string what) => Console.WriteLine(localUser.authenticated ? what : "Nobody is signed in");
     }
