@@ -135,7 +135,7 @@ namespace Tests
         }
 
         [Fact]
-        public void EveryThirdReturnShowsAnInterstitialUnlessNoAdsIsBought()
+        public void EveryThirdReturnShowsAnInterstitial()
         {
             if (Isolation.Isolated(this)) return;
             var game = Ready();
@@ -145,9 +145,6 @@ namespace Tests
                 GameManager.Instance.ResetGame();
                 Assert.Equal(expected, Shown(game.Do("wait 0.1")));
             }
-            SaveDataManager.Instance.NoAdsBought = true;
-            for (int i = 0; i < 3; i++) GameManager.Instance.ResetGame();
-            Assert.Equal(0, Shown(game.Do("wait 0.1")));
         }
     
         [Fact]

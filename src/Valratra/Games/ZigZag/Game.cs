@@ -33,6 +33,16 @@ namespace Valratra.Games.ZigZag
         public static InAppsDef InApps { get { return Instance.inApps; } }
         public static string PrivacyPolicyURL { get { return Instance.privacyPolicyURL; } }
 
+        /// <summary>
+        /// The iOS value on iOS, the Android one on Android and the default one anywhere else.
+        /// </summary>
+        private static T ByPlatform<T>(T android, T ios, T other)
+        {
+            if (Application.platform == RuntimePlatform.IPhonePlayer) return ios;
+            if (Application.platform == RuntimePlatform.Android) return android;
+            return other;
+        }
+
         public static Game Instance
         {
             get
@@ -99,7 +109,7 @@ namespace Valratra.Games.ZigZag
             public int GamesPerInterstitial = 3;
             public int GemsPerAd = 50;
 
-            public AdmobDef Admob { get { return Application.platform == RuntimePlatform.IPhonePlayer ? AdmobIOS : Application.platform == RuntimePlatform.Android ? AdmobAndroid : AdmobDefault; } }
+            public AdmobDef Admob { get { return ByPlatform(AdmobAndroid, AdmobIOS, AdmobDefault); } }
 
             [Serializable]
             public class AdmobDef
@@ -128,8 +138,8 @@ namespace Valratra.Games.ZigZag
             [SerializeField]
             private List<string> DefaultAchievementsHashes;
 
-            public string LeaderboardHash { get { return Application.platform == RuntimePlatform.IPhonePlayer ? IOSLeaderboardHash : Application.platform == RuntimePlatform.Android ? AndroidLeaderboardHash : DefaultLeaderboardHash; } }
-            public List<string> AchievementsHashes { get { return Application.platform == RuntimePlatform.IPhonePlayer ? IOSAchievementsHashes : Application.platform == RuntimePlatform.Android ? AndroidAchievementsHashes : DefaultAchievementsHashes; } }
+            public string LeaderboardHash { get { return ByPlatform(AndroidLeaderboardHash, IOSLeaderboardHash, DefaultLeaderboardHash); } }
+            public List<string> AchievementsHashes { get { return ByPlatform(AndroidAchievementsHashes, IOSAchievementsHashes, DefaultAchievementsHashes); } }
         }
 
         [Serializable]
