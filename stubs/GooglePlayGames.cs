@@ -51,12 +51,9 @@ namespace GooglePlayGames
         public void ShowLeaderboardUI(string leaderboardId) =>
             Show($"Leaderboard {leaderboardId}: {(Data.Scores.TryGetValue(leaderboardId, out long v) ? v : 0)}");
 
-        /// <summary>Answers the player's best on the leaderboard, 0 when none.</summary>
+        /// <summary>Answers the player's best on the leaderboard, no score when the player has posted none.</summary>
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
-            LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
-        {
-            Data.Scores.TryGetValue(leaderboardId, out long best);
-            callback(new LeaderboardScoreData { PlayerScore = new Score { userID = localUser.id, value = best } });
-        }
+            LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback) =>
+            callback(new LeaderboardScoreData { PlayerScore = Data.Scores.TryGetValue(leaderboardId, out long best) ? new Score { userID = localUser.id, value = best } : null });
     }
 }

@@ -79,6 +79,7 @@ namespace Tests
             Make<TweenerScale>(root, Tween(TweenerTags.PANEL_OPEN, 0.5f, Vector3.one, Vector3.zero));
             Make<TweenerPositionLocal>(child, Tween(TweenerTags.PANEL_OPEN, 1f, Vector3.zero, Vector3.up));
             Make<TweenerRotation>(child, Tween(TweenerTags.PANEL_OPEN, 5f, Vector3.zero, Vector3.up)).enabled = false;
+            Make<TweenerRotation>(child, Tween(TweenerTags.PANEL_CLOSE, 0.25f, Vector3.zero, Vector3.up));
             var animator = Make<TweenerAnimator>(root);
             root.SetActive(true);
             int done = 0;
@@ -92,6 +93,17 @@ namespace Tests
             Assert.Equal(2, done);
             animator.Reset(TweenerTags.PANEL_OPEN);
             Assert.Equal(Vector3.one, root.transform.localScale);
+            // A second tag played midway stops the first; a callback that plays on is stopped by Stop.
+            animator.Play(TweenerTags.PANEL_OPEN, () => done++);
+            Frames(10);
+            int closed = 0;
+            animator.Play(TweenerTags.PANEL_CLOSE, () => { closed++; animator.Play(TweenerTags.PANEL_OPEN); });
+            Frames(16);
+            Assert.Equal(1, closed);
+            animator.Stop();
+            Frames(70);
+            Assert.Equal(Vector3.zero, child.transform.localPosition);
+            Assert.Equal(2, done);
         }
 
         [Fact]

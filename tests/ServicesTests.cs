@@ -103,11 +103,16 @@ namespace Tests
         public void TestAdsSceneShowsEachAdType()
         {
             if (Isolation.Isolated(this)) return;
+            Ads.HideBanner();
+            Ads.InitTest("test");
             var game = new Session("TestAds");
+            Assert.False(Ads.isInterstitialReady() || Ads.isRewardedVideoReady());
+            game.Do(() => Ads.ShowBannerWithZone(""));
             game.Do("wait 0.1", "click ShowBanner", "wait 0.1");
             Assert.Contains("Ads: initialised YOUR_ADMOB_APP_ID", Isolation.Output);
             Assert.Contains("BannerView  loaded", Isolation.Output);
             Assert.Contains("BannerView  hidden", game.Do("click HideBanner"));
+            Assert.Contains("BannerView  shown", game.Do(() => Ads.ShowBannerWithZone("")));
             string output = game.Do("click ShowInterstitial", "wait 0.1");
             Assert.Contains("InterstitialAd  opening", output);
             Assert.Contains("InterstitialAd  closed", output);
@@ -116,6 +121,15 @@ namespace Tests
             Assert.Contains("buttons: Authenticate", game.Screen);
             game.Do("click Ads", "click InApps");
             Assert.Equal("---", game.Screen);
+        }
+
+        [Fact]
+        public void TestScenesRunOnAPlatformWithNoServices()
+        {
+            if (Isolation.Isolated(this)) return;
+            var game = new Session("TestAds", "--platform", "LinuxPlayer");
+            game.Do("click ShowBanner", "click ShowInterstitial", "wait 0.1", "click GameServices", "click Authenticate");
+            Assert.False(Ads.isBannerReady() || Valratra.ThirdParties.GameServices.GameServices.IsAuthenticated());
         }
 
         [Fact]
@@ -154,6 +168,8 @@ namespace Tests
             Assert.Contains("InterstitialAd video loaded", game.Do("wait 0.1"));
             Assert.True(Ads.isInterstitialReady() && Ads.isVideoReady());
             Assert.Contains("InterstitialAd video opening", game.Do(() => Ads.ShowVideoInterstitialWithZone("")));
+            // A closed video is not taken for a closed interstitial, which would fetch one again.
+            Assert.DoesNotContain("InterstitialAd", game.Do("wait 0.1"));
         }
     }
 }

@@ -356,6 +356,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
         public bool loop { get; set; }
         public void Play() => Console.WriteLine($"♪ {clip?.name}{(loop ? " (looped)" : "")}");
         public void PlayOneShot(AudioClip clip, float volumeScale) => Console.WriteLine($"♪ {clip?.name} x{volumeScale:0.##}");

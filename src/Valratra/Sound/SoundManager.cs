@@ -26,6 +26,7 @@ namespace Valratra.Sound
             AudioSource audioSource = InstantiateAudioSouce();
             audioSource.loop = true;
             audioSource.clip = s.AudioClip;
+            audioSource.volume = s.VolumeScale;
             audioSource.Play();
             _loopAudioSources.Add(audioSource);
         }

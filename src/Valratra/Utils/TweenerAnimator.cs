@@ -51,6 +51,9 @@ namespace Valratra.Utils
 		/// </summary>
 		public void Play (TweenerTags tagToPlay, Action OnFinishedAction = null)
 		{
+			// An earlier Play still running is stopped, so its tweeners no longer count here.
+			Stop ();
+
 			_playingList = GetTweenerList (tagToPlay);
 			_onFinishedAction = OnFinishedAction;
 
@@ -125,12 +128,13 @@ namespace Valratra.Utils
 
 		private void OnPlayingFinished ()
 		{
+			// Cleared before the callback, which may Play again.
+			_playingList = null;
+
 			if (_onFinishedAction != null)
 			{
 				_onFinishedAction.Invoke ();
 			}
-
-			_playingList = null;
 		}
 
 		private List<Tweener> GetTweenerList (TweenerTags tweenerTag)

@@ -37,7 +37,7 @@ namespace Valratra.Games.ZigZag
             {
                 acc += Game.Obstacles[i].Probability;
 
-                if (aux < acc)
+                if (aux <= acc)
                 {
                     Obstacle obstacle = _obstaclesPools[i].Get();
                     obstacle.PoolIndex = i;

@@ -118,7 +118,7 @@ namespace Valratra.Games.ZigZag
                     t.transform.localPosition = new Vector3(
                         0f,
                         -_radius - UnityEngine.Random.Range(0f, Game.Path.RadiusVariation),
-                        (_pathElementWidth * e) - ((numElementsInPath - 1) / 2f));
+                        _pathElementWidth * (e - (numElementsInPath - 1) / 2f));
                 }
                 _pathPieces.Add(p.transform);
             }

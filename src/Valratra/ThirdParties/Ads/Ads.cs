@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Valratra.ThirdParties.Ads {
     /// <summary>
     /// Static wrapper around a platform AdsObject. Most calls do nothing or return false until Init
-    /// creates the instance.
+    /// creates the platform object, and on a platform that has none.
     /// </summary>
     public class Ads {
         public enum AdTypes {
@@ -25,14 +25,15 @@ namespace Valratra.ThirdParties.Ads {
         }
 
         /// <summary>
-        /// Only the first call takes effect. Later calls keep the first app id and delegate.
+        /// Only the first call that makes the platform object takes effect. Later calls keep its app id
+        /// and delegate.
         /// </summary>
         public static void Init( string appId, AdsDelegate delegateObject ) {
             if( instance == null ) {
                 instance = new Ads();
-
-                instance.InitWithAppId( appId, delegateObject );
             }
+
+            instance.InitWithAppId( appId, delegateObject );
         }
 
         /// <summary>
@@ -137,7 +138,8 @@ namespace Valratra.ThirdParties.Ads {
         }
 
         /// <summary>
-        /// Unlike Init, this creates the instance if needed and runs the test setup on every call.
+        /// Unlike Init, this creates the instance if needed and runs the test setup on every call once
+        /// Init has made the platform object.
         /// </summary>
         public static void InitTest( string appId ) {
             if( instance == null ) {
@@ -164,68 +166,68 @@ namespace Valratra.ThirdParties.Ads {
             if( ads == null ) {
                 ads = AdsFactory.InitAdsObject();
 
-                ads.InitWithAppId( appId, delegateObject );
+                ads?.InitWithAppId( appId, delegateObject );
             }
         }
 
         void ShowBanner( string extra ) {
-            ads.ShowBannerWithZoneId( extra );
+            ads?.ShowBannerWithZoneId( extra );
         }
 
         void ShowInterstitial( string extra ) {
-            ads.ShowInterstitialWithZoneId( extra );
+            ads?.ShowInterstitialWithZoneId( extra );
         }
 
         void ShowVideo( string extra ) {
-            ads.ShowVideoInterstitialWithZoneId( extra );
+            ads?.ShowVideoInterstitialWithZoneId( extra );
         }
 
         void ShowVideoRewarded( string extra ) {
-            ads.ShowVideoRewardedWithZoneId( extra );
+            ads?.ShowVideoRewardedWithZoneId( extra );
         }
 
         void Hide() {
-            ads.Hide();
+            ads?.Hide();
         }
 
         void FetchBannerAdMediation( string adUnit ) {
-            ads.FetchBannerAd( adUnit );
+            ads?.FetchBannerAd( adUnit );
         }
 
         void FetchInterstitialAdMediation( string adUnit ) {
-            ads.FetchInterstitialAd( adUnit );
+            ads?.FetchInterstitialAd( adUnit );
         }
 
         void FetchVideoAdMediation( string adUnit ) {
-            ads.FetchVideoAd( adUnit );
+            ads?.FetchVideoAd( adUnit );
         }
 
         void FetchRewardedVideoAdMediation( string adUnit ) {
-            ads.FetchRewardedVideoAd( adUnit );
+            ads?.FetchRewardedVideoAd( adUnit );
         }
 
         bool isBannerReadyMediation() {
-            return ads.IsBannerReady();
+            return ads != null && ads.IsBannerReady();
         }
 
         bool isInterstitialReadyMediation() {
-            return ads.IsInterstitialReady();
+            return ads != null && ads.IsInterstitialReady();
         }
 
         bool isVideoReadyMediation() {
-            return ads.IsVideoReady();
+            return ads != null && ads.IsVideoReady();
         }
 
         bool isRewardedVideoReadyMediation() {
-            return ads.IsRewardedVideoReady();
+            return ads != null && ads.IsRewardedVideoReady();
         }
 
         void SetLoggingStatus( bool status ) {
-            ads.SetLogging( status );
+            ads?.SetLogging( status );
         }
 
         void Test( string appID ) {
-            ads.InitTest( appID );
+            ads?.InitTest( appID );
         }
     }
 }

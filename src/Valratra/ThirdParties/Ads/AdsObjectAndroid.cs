@@ -18,22 +18,26 @@ namespace Valratra.ThirdParties.Ads
 
         public void ShowBannerWithZoneId(string zoneId)
         {
-            bannerView.LoadAd(CreateAdRequest());
+            if (bannerView != null)
+            {
+                bannerView.LoadAd(CreateAdRequest());
+                bannerView.Show();
+            }
         }
 
         public void ShowInterstitialWithZoneId(string zoneId)
         {
-            interstitial.Show();
+            interstitial?.Show();
         }
 
         public void ShowVideoInterstitialWithZoneId(string zoneId)
         {
-            interstitial.Show();
+            interstitial?.Show();
         }
 
         public void ShowVideoRewardedWithZoneId(string zoneId)
         {
-            rewardBasedVideo.Show();
+            rewardBasedVideo?.Show();
         }
 
         public void FetchBannerAd(string bannerAdUnit)
@@ -124,17 +128,17 @@ namespace Valratra.ThirdParties.Ads
 
             interstitial.OnAdOpening += (object sender, System.EventArgs args) =>
             {
-                adsDelegate.OnShow(Ads.AdTypes.INTERSTITIAL, "Admob", string.Empty);
+                adsDelegate.OnShow(Ads.AdTypes.VIDEOINTERSTITIAL, "Admob", string.Empty);
             };
 
             interstitial.OnAdClosed += (object sender, System.EventArgs args) =>
             {
-                adsDelegate.OnClose(Ads.AdTypes.INTERSTITIAL, "Admob", string.Empty);
+                adsDelegate.OnClose(Ads.AdTypes.VIDEOINTERSTITIAL, "Admob", string.Empty);
             };
 
             interstitial.OnAdLeavingApplication += (object sender, System.EventArgs args) =>
             {
-                adsDelegate.OnClick(Ads.AdTypes.INTERSTITIAL, "Admob", string.Empty);
+                adsDelegate.OnClick(Ads.AdTypes.VIDEOINTERSTITIAL, "Admob", string.Empty);
             };
 
             interstitial.LoadAd(CreateAdRequest());
@@ -168,17 +172,17 @@ namespace Valratra.ThirdParties.Ads
 
         public bool IsInterstitialReady()
         {
-            return interstitial.IsLoaded();
+            return interstitial != null && interstitial.IsLoaded();
         }
 
         public bool IsVideoReady()
         {
-            return interstitial.IsLoaded();
+            return interstitial != null && interstitial.IsLoaded();
         }
 
         public bool IsRewardedVideoReady()
         {
-            return rewardBasedVideo.IsLoaded();
+            return rewardBasedVideo != null && rewardBasedVideo.IsLoaded();
         }
 
         public void SetLogging(bool status)

@@ -158,53 +158,53 @@ namespace Valratra.ThirdParties.GameServices
             if (gameServices == null)
             {
                 gameServices = GameServicesFactory.InitGameServicesObject();
-                gameServices.Init(delegateObject);
+                gameServices?.Init(delegateObject);
             }
         }
 
         private void AuthenticateGameServices()
         {
-            gameServices.Authenticate();
+            gameServices?.Authenticate();
         }
 
         private void SignOutGameServices()
         {
-            gameServices.SignOut();
+            gameServices?.SignOut();
         }
 
         private void ShowAchievementsUIGameServices()
         {
-            gameServices.ShowAchievementsUI();
+            gameServices?.ShowAchievementsUI();
         }
 
         private void ShowAllLeaderboardsUIGameServices()
         {
-            gameServices.ShowAllLeaderboardsUI();
+            gameServices?.ShowAllLeaderboardsUI();
         }
 
         private void ShowLeaderboardUIGameServices(string leaderboardID)
         {
-            gameServices.ShowLeaderboardUI(leaderboardID);
+            gameServices?.ShowLeaderboardUI(leaderboardID);
         }
 
         private void UnlockAchievementGameServices(string achievementID)
         {
-            gameServices.UnlockAchievement(achievementID);
+            gameServices?.UnlockAchievement(achievementID);
         }
 
         private void ReportScoreGameServices(string leaderboardID, int score)
         {
-            gameServices.ReportScore(leaderboardID, score);
+            gameServices?.ReportScore(leaderboardID, score);
         }
 
         private void GetScoreGameServices(string leaderboardID)
         {
-            gameServices.GetScore(leaderboardID);
+            gameServices?.GetScore(leaderboardID);
         }
 
         private bool IsAuthenticatedGameServices()
         {
-            return gameServices.IsAuthenticated();
+            return gameServices != null && gameServices.IsAuthenticated();
         }
     }
 }

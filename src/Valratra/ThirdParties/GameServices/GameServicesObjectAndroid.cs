@@ -65,7 +65,10 @@ namespace Valratra.ThirdParties.GameServices
                  LeaderboardTimeSpan.AllTime,
                  (data) => 
                  {
-                     gameServicesDelegate.OnScoreLoaded(data.PlayerScore.formattedValue);
+                     if (data.PlayerScore != null)
+                     {
+                         gameServicesDelegate.OnScoreLoaded(data.PlayerScore.formattedValue);
+                     }
                  });
         }
         public bool IsAuthenticated()
