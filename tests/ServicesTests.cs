@@ -107,7 +107,7 @@ namespace Tests
             Ads.InitTest("test");
             var game = new Session("TestAds");
             Assert.False(Ads.isInterstitialReady() || Ads.isRewardedVideoReady());
-            game.Do(() => Ads.ShowBannerWithZone(""));
+            game.Do(() => { Ads.ShowBannerWithZone(""); Ads.ShowInterstitialWithZone(""); Ads.ShowVideoRewardedWithZone(""); });
             game.Do("wait 0.1", "click ShowBanner", "wait 0.1");
             Assert.Contains("Ads: initialised YOUR_ADMOB_APP_ID", Isolation.Output);
             Assert.Contains("BannerView  loaded", Isolation.Output);
