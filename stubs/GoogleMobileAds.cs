@@ -1,7 +1,8 @@
 // Stand-in for the mobile ads SDK (GoogleMobileAds.Api), an ads service: a load answers on the next
 // frame, failing with no ad to fill for the units in NoFill (set by the start) and succeeding for the
-// rest; a loaded banner shows until hidden and again when shown; showing a loaded interstitial raises
-// opening then closed, a rewarded video opening, rewarded, closed; showing what is not loaded does nothing.
+// rest; a loaded banner shows until hidden and again when shown; showing a loaded interstitial
+// raises opening then closed, a rewarded video opening, rewarded, closed; showing what is not loaded
+// does nothing.
 using UnityEngine;
 
 namespace GoogleMobileAds.Api

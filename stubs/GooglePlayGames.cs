@@ -51,9 +51,12 @@ namespace GooglePlayGames
         public void ShowLeaderboardUI(string leaderboardId) =>
             Show($"Leaderboard {leaderboardId}: {(Data.Scores.TryGetValue(leaderboardId, out long v) ? v : 0)}");
 
-        /// <summary>Answers the player's best on the leaderboard, no score when the player has posted none.</summary>
+        /// <summary>Answers the player's best on the leaderboard, or no score when none was posted.</summary>
         public void LoadScores(string leaderboardId, LeaderboardStart start, int rowCount, LeaderboardCollection collection,
-            LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback) =>
-            callback(new LeaderboardScoreData { PlayerScore = Data.Scores.TryGetValue(leaderboardId, out long best) ? new Score { userID = localUser.id, value = best } : null });
+            LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
+        {
+            bool posted = Data.Scores.TryGetValue(leaderboardId, out long best);
+            callback(new LeaderboardScoreData { PlayerScore = posted ? new Score { userID = localUser.id, value = best } : null });
+        }
     }
 }
