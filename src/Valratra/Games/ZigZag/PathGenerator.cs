@@ -126,7 +126,7 @@ namespace Valratra.Games.ZigZag
 
         private float CalculateAngleBetweenElements()
         {
-            return 114.59156f * Mathf.Atan((_pathElementWidth / 2f) / _radius);
+            return 2f * Mathf.Rad2Deg * Mathf.Atan((_pathElementWidth / 2f) / _radius);
         }
 
         private void RotatePathElementToTheEnd(Transform t)
@@ -286,7 +286,7 @@ namespace Valratra.Games.ZigZag
 
             public int GetNextFreeLaneChange()
             {
-                return (int)UnityEngine.Random.Range(MinLaneChange, MaxLaneChange + 1);
+                return UnityEngine.Random.Range(MinLaneChange, MaxLaneChange + 1);
             }
 
             public bool ShouldPlaceObstacle()
