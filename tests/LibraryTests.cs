@@ -8,7 +8,7 @@ using static Tests.Session;
 
 namespace Tests
 {
-    /// <summary>Jobs 21 to 28: the studio library and the scene utilities, on the engine alone.</summary>
+    /// <summary>The studio library and the scene utilities, on the engine alone.</summary>
     public class LibraryTests
     {
         /// <summary>A component made on an inactive object, its fields set, then woken as a scene would.</summary>

@@ -7,7 +7,7 @@ using static Tests.Session;
 
 namespace Tests
 {
-    /// <summary>Jobs 9 to 14: what the main menu opens.</summary>
+    /// <summary>What the main menu opens.</summary>
     public class MenuTests
     {
         [Fact]

@@ -4,7 +4,7 @@ using static Tests.Session;
 
 namespace Tests
 {
-    /// <summary>Jobs 2 to 8: a run from the main menu to the crash and back.</summary>
+    /// <summary>A run from the main menu to the crash and back.</summary>
     public class RunTests
     {
         [Fact]

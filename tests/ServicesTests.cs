@@ -6,7 +6,7 @@ using static Tests.Session;
 
 namespace Tests
 {
-    /// <summary>Jobs 15 to 20: progress, services at start-up, ad units, platforms and test scenes.</summary>
+    /// <summary>Progress, services at start-up, ad units, platforms and test scenes.</summary>
     public class ServicesTests
     {
         [Fact]
